@@ -20,12 +20,7 @@ internal class Container(List<Line> lines, List<TextSpanDescriptor> cell = null)
 
     public void Table(Action<TableDescriptor> handler) => handler(new TableDescriptor(lines));
 
-    public TextSpanDescriptor Text(string text)
-    {
-        var span = new TextSpanDescriptor(text);
-        Spans().Add(span);
-        return span;
-    }
+    public TextSpanDescriptor Text(string text) => new TextDescriptor(Spans()).Span(text);
 
     public void Text(Action<TextDescriptor> handler) => handler(new TextDescriptor(Spans()));
 }
