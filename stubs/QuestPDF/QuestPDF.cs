@@ -106,9 +106,10 @@ public class Document
             var size = page.PageSize;
             var margin = page.MarginPoints;
             var width = size.Width - 2 * margin;
-            double y = 0, bottom = 0;
+            double y = 0;
 
             double Height(Line line) => 1.2 * line.Cells.SelectMany(c => c).Select(s => s.Size ?? page.Style.Size).DefaultIfEmpty(page.Style.Size).Max();
+            var bottom = margin + page.FooterLines.Sum(Height);
 
             double Draw(Line line, double top)
             {
@@ -136,7 +137,6 @@ public class Document
                 number++;
                 y = size.Height - margin;
                 foreach (var line in page.HeaderLines) y = Draw(line, y);
-                bottom = margin + page.FooterLines.Sum(Height);
                 var footerTop = bottom;
                 foreach (var line in page.FooterLines) footerTop = Draw(line, footerTop);
             }
