@@ -31,7 +31,7 @@ public class PdfTests
     }
 
     [Fact]
-    public async Task GetPdf_ListsEachUserBesideTheirFirstName()
+    public async Task GetPdf_ListsEachUserBesideTheirFirstName_EvenWhenRequestsOverlap()
     {
         using var factory = new WebApplicationFactory<Program>();
         var connectionString = factory.Services.GetRequiredService<IConfiguration>().GetConnectionString("Default");
@@ -46,12 +46,15 @@ public class PdfTests
             command.ExecuteNonQuery();
         }
 
-        var response = await factory.CreateClient().GetAsync("/pdf");
-
-        Assert.Equal("application/pdf", response.Content.Headers.ContentType?.MediaType);
-        var text = Words(await response.Content.ReadAsByteArrayAsync());
-        Assert.Contains("test_ada Ada", text);
-        Assert.Contains("test_alan Alan", text);
+        ThreadPool.SetMinThreads(50, 50);
+        var client = factory.CreateClient();
+        foreach (var response in await Task.WhenAll(Enumerable.Range(0, 50).Select(_ => client.GetAsync("/pdf"))))
+        {
+            Assert.Equal("application/pdf", response.Content.Headers.ContentType?.MediaType);
+            var text = Words(await response.Content.ReadAsByteArrayAsync());
+            Assert.Contains("test_ada Ada", text);
+            Assert.Contains("test_alan Alan", text);
+        }
     }
 
     [Fact]

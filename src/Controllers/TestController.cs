@@ -71,10 +71,11 @@ namespace MES.Framework.API.Controllers
                 });
             });
 
-            document.GeneratePdf("hello.pdf");
+            var path = Path.GetTempFileName();
+            document.GeneratePdf(path);
             var stream = new MemoryStream();
 
-            using (var fileStream = new FileStream("hello.pdf", FileMode.Open))
+            using (var fileStream = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.None, 4096, FileOptions.DeleteOnClose))
             {
                 await fileStream.CopyToAsync(stream);
             }
